@@ -1,0 +1,120 @@
+using System;
+using Microsoft.Win32;
+
+namespace SetIENewSessionOp
+{
+    /// <summary>
+    /// Sets the per-user SessionMerging value, then starts the browser on the login page and ends
+    /// the process.
+    /// </summary>
+    class Program
+    {
+		private static string KeyPath = @"Software\Microsoft\Internet Explorer\Main";
+		private static string KeyName = "SessionMerging";	
+		/// <summary>
+		/// Every using block disposes this shared HKEY_CURRENT_USER handle, yet it keeps being
+		/// reused across calls.
+		/// </summary>
+		private static RegistryKey MainKey = Registry.CurrentUser;
+        static void Main(string[] args)
+        {
+			// action is always empty, so only SetKey runs; DelKey is never reached from here.
+			string action = String.Empty;
+			try
+			{
+				if (action.Equals(@"delete", StringComparison.CurrentCultureIgnoreCase))
+				{
+					DelKey();
+				}
+				else
+				{
+					SetKey();
+				}
+			}
+			catch (Exception eMINUS)
+			{
+				Console.WriteLine(eMINUS.ToString());
+			}
+			// Runs even when the registry update threw, because the catch only prints the
+			// exception.
+			System.Diagnostics.Process.Start("IEXPLORE.EXE", "https://erp.portal.example/Login.aspx?mutiuser='1'");
+			System.Diagnostics.Process.GetCurrentProcess().Kill();
+		}
+		#region 设置注册表信息
+		private static void DelKey()
+		{
+			if (IsRegeditItemExist())
+			{
+				using (RegistryKey key = MainKey.OpenSubKey(KeyPath, true))
+				{
+					key.DeleteValue(KeyName);
+					key.Close();
+				}
+			}
+			else
+			{
+				using (RegistryKey key = MainKey)
+				{
+					RegistryKey newItem = key.CreateSubKey(KeyPath);
+					newItem.SetValue(KeyName, 1);
+					key.Close();
+				}
+			}
+
+		}
+		private static void SetKey()
+		{
+			if (IsRegeditItemExist())
+			{
+				using (RegistryKey key = MainKey)
+				{
+					RegistryKey Item = key.OpenSubKey(KeyPath, true);
+					// Writing 0 turns session merging off, so each new window gets its own
+					// session.
+					Item.SetValue(KeyName, 0);
+					key.Close();
+				}
+			}
+			else
+			{
+				using (RegistryKey key = MainKey)
+				{
+					RegistryKey newItem = key.CreateSubKey(KeyPath);
+					newItem.SetValue(KeyName, 0);
+					key.Close();
+				}
+			}
+		}
+		private static bool IsRegeditItemExist()
+		{
+			string[] subkeyNames;
+			bool isexist = false;
+			using (RegistryKey key = MainKey)
+			{
+				RegistryKey item = key.OpenSubKey(KeyPath);
+				if (item != null)
+				{
+					subkeyNames = item.GetValueNames();
+					if (subkeyNames != null && subkeyNames.Length > 0)
+					{
+						foreach (string keyName in subkeyNames)
+						{
+							// Value names are compared ignoring case, matching how the registry
+							// treats names.
+							if (keyName.Equals(KeyName, StringComparison.CurrentCultureIgnoreCase))
+							{
+								key.Close();
+								isexist = true;
+								break;
+							}
+						}
+					}
+				}
+				key.Close();
+                
+			}
+			return isexist;
+		}
+		#endregion
+    }
+}
