@@ -72,6 +72,7 @@ namespace SetIENewSessionOp
 					// Writing 0 turns session merging off, so each new window gets its own
 					// session.
 					Item.SetValue(KeyName, 0);
+					Item.Close();
 					key.Close();
 				}
 			}
@@ -81,6 +82,7 @@ namespace SetIENewSessionOp
 				{
 					RegistryKey newItem = key.CreateSubKey(KeyPath);
 					newItem.SetValue(KeyName, 0);
+					newItem.Close();
 					key.Close();
 				}
 			}
