@@ -18,8 +18,7 @@ namespace SetIENewSessionOp
 		private static RegistryKey MainKey = Registry.CurrentUser;
         static void Main(string[] args)
         {
-			// action is always empty, so only SetKey runs; DelKey is never reached from here.
-			string action = String.Empty;
+			string action = args.Length > 0 ? args[0] : String.Empty;
 			try
 			{
 				if (action.Equals(@"delete", StringComparison.CurrentCultureIgnoreCase))
@@ -57,6 +56,7 @@ namespace SetIENewSessionOp
 				{
 					RegistryKey newItem = key.CreateSubKey(KeyPath);
 					newItem.SetValue(KeyName, 1);
+					newItem.Close();
 					key.Close();
 				}
 			}
