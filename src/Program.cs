@@ -111,6 +111,7 @@ namespace SetIENewSessionOp
 							}
 						}
 					}
+					item.Close();
 				}
 				key.Close();
                 
