@@ -30,9 +30,9 @@ namespace SetIENewSessionOp
 					SetKey();
 				}
 			}
-			catch (Exception eMINUS)
+			catch (Exception ex)
 			{
-				Console.WriteLine(eMINUS.ToString());
+				Console.WriteLine(ex.ToString());
 			}
 			// Runs even when the registry update threw, because the catch only prints the
 			// exception.
