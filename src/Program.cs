@@ -89,21 +89,21 @@ namespace SetIENewSessionOp
 		}
 		private static bool IsRegeditItemExist()
 		{
-			string[] subkeyNames;
+			string[] valueNames;
 			bool isexist = false;
 			using (RegistryKey key = MainKey)
 			{
 				RegistryKey item = key.OpenSubKey(KeyPath);
 				if (item != null)
 				{
-					subkeyNames = item.GetValueNames();
-					if (subkeyNames != null && subkeyNames.Length > 0)
+					valueNames = item.GetValueNames();
+					if (valueNames != null && valueNames.Length > 0)
 					{
-						foreach (string keyName in subkeyNames)
+						foreach (string valueName in valueNames)
 						{
 							// Value names are compared ignoring case, matching how the registry
 							// treats names.
-							if (keyName.Equals(KeyName, StringComparison.CurrentCultureIgnoreCase))
+							if (valueName.Equals(KeyName, StringComparison.CurrentCultureIgnoreCase))
 							{
 								key.Close();
 								isexist = true;
